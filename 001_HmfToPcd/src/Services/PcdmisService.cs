@@ -583,7 +583,7 @@ public sealed partial class PcdmisService : IDisposable
     }
 
     /// <summary>
-    /// Raises the box and waits 150 ms before pressing. Any result other than IDBUTTON_NOT_FOUND
+    /// Raises the box and waits 150 ms before pressing. Any result other than BUTTON_NOT_AVAILABLE
     /// counts as handled. Only that result, or an exception, falls back to a queued native click.
     /// </summary>
     private void HandleDialogButton(PCDMessageBox messageBox, ENUM_BUTTON_TYPE buttonType, string label)
@@ -601,7 +601,7 @@ public sealed partial class PcdmisService : IDisposable
 
             var immediateResult = messageBox.PressButton(buttonType);
             SetStatus($"PressButton({label}) immediate => {immediateResult}");
-            if (immediateResult != ENUM_PRESS_BUTTON_RESULTS.IDBUTTON_NOT_FOUND)
+            if (immediateResult != ENUM_PRESS_BUTTON_RESULTS.BUTTON_NOT_AVAILABLE)
             {
                 return;
             }

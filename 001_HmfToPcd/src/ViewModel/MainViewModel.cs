@@ -13,7 +13,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.ComponentModel;
-using System.Diagnostics.CodeAnalysis;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -35,36 +34,29 @@ namespace HmfToPcd.ViewModel
 
         [ObservableProperty]
         [NotifyCanExecuteChangedFor(nameof(StartProcessCommand))]
-        [property: ExcludeFromCodeCoverage]
         public partial LORROTIX.Pcdmis.Automation.AutomationBase? PcdAutomation { get; set; }
 
         [ObservableProperty]
         [NotifyCanExecuteChangedFor(nameof(ClearListCommand))]
-        [property: ExcludeFromCodeCoverage]
         public partial ObservableCollection<RoutineItem>? Routines { get; set; }
 
         [ObservableProperty]
         [NotifyCanExecuteChangedFor(nameof(RemoveRoutineCommand))]
-        [property: ExcludeFromCodeCoverage]
         public partial RoutineItem? SelectedRoutine { get; set; }
 
         [ObservableProperty]
-        [property: ExcludeFromCodeCoverage]
         public partial string? PcdmisConnectState { get; set; }
 
         [ObservableProperty]
-        [property: ExcludeFromCodeCoverage]
         public partial string? PcdProbeFolder { get; set; }
 
         [ObservableProperty]
         [NotifyCanExecuteChangedFor(nameof(CancelProcessCommand))]
         [NotifyCanExecuteChangedFor(nameof(StartProcessCommand))]
         [NotifyCanExecuteChangedFor(nameof(SaveMappingCommand))]
-        [property: ExcludeFromCodeCoverage]
         public partial bool IsProcessing { get; set; }
 
         [ObservableProperty]
-        [property: ExcludeFromCodeCoverage]
         public partial string? StatusMessage { get; set; }
 
         private string _backupRootPath = string.Empty;
@@ -84,13 +76,11 @@ namespace HmfToPcd.ViewModel
         [NotifyCanExecuteChangedFor(nameof(RemoveRoutineCommand))]
         [NotifyCanExecuteChangedFor(nameof(ClearListCommand))]
         [NotifyCanExecuteChangedFor(nameof(SaveMappingCommand))]
-        [property: ExcludeFromCodeCoverage]
         public partial bool IsLoadingRoutines { get; set; }
 
         [ObservableProperty]
         [NotifyCanExecuteChangedFor(nameof(AnalyzeRoutinesCommand))]
         [NotifyCanExecuteChangedFor(nameof(SaveMappingCommand))]
-        [property: ExcludeFromCodeCoverage]
         public partial bool IsAnalyzing { get; set; }
 
         public bool SaveToOlderVersion
@@ -615,7 +605,7 @@ namespace HmfToPcd.ViewModel
                     {
                         displayName = group.BaseName + " [" + pcdProbeName + "]";
                     }
-                    var item = new ProbeMapItem(pcdProbeName, tipSlots, tipSlots, hexProbes, displayName: displayName, pcdTipsByProbeName: pcdTipsByProbeName);
+                    var item = new ProbeMapItem(pcdProbeName, tipSlots, tipSlots, hexProbes, pcdDisplayProbeName: displayName, pcdTipsByProbeName: pcdTipsByProbeName);
                     if (existingConfig is not null)
                     {
                         // A saved entry matches by either the internal name or the display name.
@@ -1001,7 +991,7 @@ namespace HmfToPcd.ViewModel
                     .Distinct(StringComparer.OrdinalIgnoreCase)
                     .ToList();
                 // A blank saved display name is passed as null.
-                var item = new ProbeMapItem(p.PcdProbeName, tipOptions, tipOptions, hexProbes, displayName: string.IsNullOrWhiteSpace(p.PcdDisplayProbeName) ? null : p.PcdDisplayProbeName, pcdTipsByProbeName: pcdTipsByProbeName);
+                var item = new ProbeMapItem(p.PcdProbeName, tipOptions, tipOptions, hexProbes, pcdDisplayProbeName: string.IsNullOrWhiteSpace(p.PcdDisplayProbeName) ? null : p.PcdDisplayProbeName, pcdTipsByProbeName: pcdTipsByProbeName);
                 if (!string.IsNullOrWhiteSpace(p.HexProbeName))
                     item.PcdNewProbeName = p.HexProbeName;
 

@@ -412,7 +412,7 @@ public class AutomationBase : IDisposable
       if (featCmd is null)
         return true; // If not found, we can't conclude it's unmeasured here.
 
-      var refId = featCmd.GetFieldValue(ENUM_FIELD_TYPES.REF_ID, refIndex) as string;
+      var refId = featCmd.get_GetFieldValue(ENUM_FIELD_TYPES.REF_ID, refIndex) as string;
       if (string.IsNullOrEmpty(refId))
         return true;
 
@@ -444,7 +444,7 @@ public class AutomationBase : IDisposable
       // or skipped fails the datum.
       for (int j = 1; j <= 3; j++)
       {
-        var refId = datumCmd.GetFieldValue(ENUM_FIELD_TYPES.REF_ID, j) as string;
+        var refId = datumCmd.get_GetFieldValue(ENUM_FIELD_TYPES.REF_ID, j) as string;
         if (!string.IsNullOrEmpty(refId))
         {
           Command? refCmd = null;

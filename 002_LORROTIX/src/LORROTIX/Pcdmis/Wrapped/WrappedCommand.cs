@@ -1342,8 +1342,7 @@ namespace LORROTIX.Pcdmis.Wrapped
         /// </summary>
         public string get_CadPointer(int index)
         {
-            // Reads the underlying command's indexer under the CadPointer name. The setter below
-            // writes through an ICommand cast to reach an indexer for writing.
+            // Reads the underlying command's indexer under the CadPointer name.
             return cmd[index];
         }
 
@@ -1352,7 +1351,7 @@ namespace LORROTIX.Pcdmis.Wrapped
         /// </summary>
         public void set_CadPointer(int index, string value)
         {
-            ((ICommand)cmd)[index] = value;
+            cmd[index] = value;
         }
 
         /// <summary>

@@ -58,7 +58,7 @@ public static class Converter
     {
       // If the toggle cannot be read, the value falls back to 0, so the result is the name of
       // value 0.
-      v = _cmmd.GetToggleValue(PCDLRN.ENUM_FIELD_TYPES.OUTPUT_TYPE, 0);
+      v = _cmmd.get_GetToggleValue(PCDLRN.ENUM_FIELD_TYPES.OUTPUT_TYPE, 0);
     }
     catch
     {
@@ -76,7 +76,7 @@ public static class Converter
     if (_cmd is null)
       return string.Empty;
     // The segment is passed as text, so segment 2 is sent as "SEG=2".
-    var num = (int)_cmd.GetFieldValueEx(PCDLRN.ENUM_FIELD_TYPES.SEGMENT_TYPE, 1, $"SEG={segment}");
+    var num = (int)_cmd.get_GetFieldValueEx(PCDLRN.ENUM_FIELD_TYPES.SEGMENT_TYPE, 1, $"SEG={segment}");
     return ((EnumGEOTOLType)num).ToString();
   }
 
@@ -109,7 +109,7 @@ public static class Converter
     int v;
     try
     {
-      v = _cmmd.GetToggleValue(PCDLRN.ENUM_FIELD_TYPES.UNIT_TYPE, 0);
+      v = _cmmd.get_GetToggleValue(PCDLRN.ENUM_FIELD_TYPES.UNIT_TYPE, 0);
     }
     catch
     {
