@@ -1,5 +1,4 @@
 using HmfToPcd.Model;
-using HmfToPcd.Services;
 using PCDLRN;
 
 namespace HmfToPcd.Tests;
@@ -29,8 +28,7 @@ public class ProcessingTests
     public async Task SaveToOlderVersionAnswersTheSavePromptWithYes()
     {
         using var s = await new Scenario().MappedAsync();
-        s.ViewModel.SaveToOlderVersion = true;
-        await Until(async () => (await new ProbeMappingConfigService().LoadAsync())?.SaveToOlderVersion == true);
+        await s.ChangeSavedOptionAsync(() => s.ViewModel.SaveToOlderVersion = true);
 
         await s.ViewModel.StartProcessCommand.ExecuteAsync(null);
 
@@ -119,11 +117,5 @@ public class ProcessingTests
 
         Assert.Equal(RoutineStatus.Completed, s.Routine("a.prg").Status);
         Assert.False(Directory.Exists(s.BackupFolder));
-    }
-
-    internal static async Task Until(Func<Task<bool>> condition)
-    {
-        for (var i = 0; i < 100 && !await condition(); i++)
-            await Task.Delay(50);
     }
 }

@@ -45,6 +45,25 @@ public sealed class Scenario : IDisposable
         return this;
     }
 
+    /// <summary>
+    /// Changes an option whose setter saves the config in the background, and waits for that save: the file's write
+    /// time changes when the save starts, and the file can be read once it ends.
+    /// </summary>
+    public async Task<ProbeMappingConfig> ChangeSavedOptionAsync(Action change)
+    {
+        var path = ProbeMappingConfigService.GetConfigPath();
+        var before = File.GetLastWriteTimeUtc(path);
+        change();
+        for (var i = 0; i < 200; i++, await Task.Delay(25))
+        {
+            if (File.GetLastWriteTimeUtc(path) == before)
+                continue;
+            try { return (await new ProbeMappingConfigService().LoadAsync())!; }
+            catch (Exception e) when (e is IOException or System.Text.Json.JsonException) { }
+        }
+        throw new TimeoutException("The config was not saved.");
+    }
+
     public void Dispose()
     {
         ViewModel.DisconnectFromPcdmis();
