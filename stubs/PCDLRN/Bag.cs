@@ -10,7 +10,7 @@ namespace PCDLRN.StandIn
     /// with arguments reads the value stored under "Name(arg1,arg2)" (e.g. "GetText(NOMINAL,1)",
     /// "get_GetToggleValue(UNIT_TYPE,0)"); a setter stores. Members with behaviour are registered
     /// in <see cref="Calls"/>. Text values are converted to the member's return type; a member
-    /// with no value returns the type's default (null, 0, false).
+    /// with no value returns empty text, or the type's default (null, 0, false).
     /// </summary>
     public class Bag : DispatchProxy
     {
@@ -24,10 +24,13 @@ namespace PCDLRN.StandIn
         /// <summary>The bag behind a proxy made by <see cref="Create{T}"/>.</summary>
         public static Bag Of(object proxy) => (Bag)proxy;
 
-        /// <summary>Stores a value under a member name or "Name(args)" key.</summary>
+        /// <summary>Stores a value under a member name or "Name(args)" key (through the member's setter call, if any).</summary>
         public Bag Set(string key, object value)
         {
-            Values[key] = value;
+            if (Calls.TryGetValue("set_" + key, out var setter))
+                setter([value]);
+            else
+                Values[key] = value;
             return this;
         }
 
@@ -54,7 +57,7 @@ namespace PCDLRN.StandIn
         }
 
         internal static object Default(Type type) =>
-            type == typeof(void) || !type.IsValueType ? null : Activator.CreateInstance(type);
+            type == typeof(string) ? string.Empty : type == typeof(void) || !type.IsValueType ? null : Activator.CreateInstance(type);
 
         /// <summary>Converts a stored value (often text from a routine file) to the member's type.</summary>
         internal static object To(object value, Type type)

@@ -92,9 +92,42 @@ namespace PCDLRN.StandIn
                     ?? throw new InvalidDataException($"Command has no member {member}");
                 sub = Bag.Create(type);
                 Bag.Of(sub).Set("Parent", command).Set("Application", bag.Values[nameof(ICommand.Application)]);
+                if (sub is Comment)
+                    CommentLines(Bag.Of(sub));
+                else if (sub is TRACEFIELD)
+                    ValueOptions(Bag.Of(sub));
                 bag.Set(member, sub);
             }
             return Bag.Of(sub);
+        }
+
+        /// <summary>A comment's text is its lines; GetLine, SetLine and RemoveLine count from 1.</summary>
+        private static void CommentLines(Bag comment)
+        {
+            var lines = new List<string>();
+            bool InRange(int line) => line >= 1 && line <= lines.Count;
+            comment.Calls["get_Comment"] = _ => string.Join("\n", lines);
+            comment.Calls["set_Comment"] = args => { lines.Clear(); lines.AddRange(((string)args[0] ?? string.Empty).Split('\n')); return null; };
+            comment.Calls[nameof(IComment.GetLine)] = args => InRange((int)args[0]) ? lines[(int)args[0] - 1] : string.Empty;
+            comment.Calls[nameof(IComment.SetLine)] = args => InRange((int)args[0]) && (lines[(int)args[0] - 1] = (string)args[1]) is not null;
+            comment.Calls[nameof(IComment.AddLine)] = args => { lines.Add((string)args[0]); return true; };
+            comment.Calls[nameof(IComment.RemoveLine)] = args => { var ok = InRange((int)args[0]); if (ok) lines.RemoveAt((int)args[0] - 1); return ok; };
+        }
+
+        /// <summary>A trace field's value options; SetValueOptionIndex (from 1) makes an option the value.</summary>
+        private static void ValueOptions(Bag field)
+        {
+            var options = new List<string>();
+            field.Calls[nameof(ITraceField.ClearValueOptions)] = _ => { options.Clear(); return null; };
+            field.Calls[nameof(ITraceField.AddValueOption)] = args => { options.Add((string)args[0]); return null; };
+            field.Calls[nameof(ITraceField.GetValueOptions)] = _ => options.ToArray();
+            field.Calls[nameof(ITraceField.SetValueOptionIndex)] = args =>
+            {
+                var index = (int)args[0];
+                if (index >= 1 && index <= options.Count)
+                    field.Values[nameof(ITraceField.Value)] = options[index - 1];
+                return null;
+            };
         }
     }
 }

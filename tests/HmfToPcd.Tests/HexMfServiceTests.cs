@@ -40,6 +40,7 @@ public class HexMfServiceTests
     {
         using var files = new TestFiles();
         var service = new HexMfService();
+        Environment.SetEnvironmentVariable("HEXMF_DATABASE", null);
 
         var unset = await Assert.ThrowsAsync<InvalidOperationException>(() => service.GetProbesAsync());
         Assert.Contains("HEXMF_DATABASE", unset.Message);
@@ -47,5 +48,6 @@ public class HexMfServiceTests
         Environment.SetEnvironmentVariable("HEXMF_DATABASE", Path.Combine(files.Root, "missing.db"));
         await Assert.ThrowsAsync<FileNotFoundException>(() => service.GetProbesAsync());
         Assert.False(service.IsLoaded);
+        Environment.SetEnvironmentVariable("HEXMF_DATABASE", null);
     }
 }

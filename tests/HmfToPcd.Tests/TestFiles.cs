@@ -40,12 +40,16 @@ public sealed class TestFiles : IDisposable
             cmd.ExecuteNonQuery();
         }
         Environment.SetEnvironmentVariable("HEXMF_DATABASE", path);
+        _database = true;
         return path;
     }
 
+    private bool _database;
+
     public void Dispose()
     {
-        Environment.SetEnvironmentVariable("HEXMF_DATABASE", null);
+        if (_database)
+            Environment.SetEnvironmentVariable("HEXMF_DATABASE", null);
         try { Directory.Delete(Root, recursive: true); } catch (IOException) { }
     }
 }

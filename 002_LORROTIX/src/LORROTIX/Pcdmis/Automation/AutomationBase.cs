@@ -661,10 +661,10 @@ public class AutomationBase : IDisposable
       Parts = App.PartPrograms;
       if (Parts.Count > 0)
       {
-        // PartPrograms is indexed from 1, and the count is taken once before quitting. Each Part
-        // assignment also refreshes the minus-tolerance flag.
+        // PartPrograms is indexed from 1 and loses each part that quits, so it is walked from the
+        // last part. Each Part assignment also refreshes the minus-tolerance flag.
         var loopTo = Parts.Count;
-        for (var i = 1; i <= loopTo; i++)
+        for (var i = loopTo; i >= 1; i--)
         {
           Part = Parts.Item(i);
           Part.Quit();
@@ -704,7 +704,7 @@ public class AutomationBase : IDisposable
       if (Parts.Count > 0)
       {
         var loopTo = Parts.Count;
-        for (var i = 1; i <= loopTo; i++)
+        for (var i = loopTo; i >= 1; i--)
         {
           Part = Parts.Item(i);
           // Part is read inside the lambda on the worker thread after being assigned here.

@@ -25,7 +25,7 @@ public class CommentCommand(Command _cmmd) : IDisposable
   /// <returns> A formatted string containing the <see cref="CommentCmd.CommentType"/>, <see cref="CommentCmd.Comment"/>, and <see cref="CommentCmd.ID"/> joined by ';'.</returns>
   public override string ToString() => string.Concat(
       CommentCmd.CommentType, "; ",
-      CommentCmd.Comment, "; ",
+      ((IComment)CommentCmd).Comment, "; ",
       CommentCmd.ID);
 
   /// <summary>

@@ -122,7 +122,7 @@ namespace LORROTIX.Pcdmis.Dimensions
 
             // Explicit type matches come before the IsDimension test, so these types never reach
             // the GeoTol or Legacy branches.
-            if (cmdType == OBTYPE.DIMENSION_COMMAND || cmdType == OBTYPE.DIMENSION_SIZE_COMMAND)
+            if (cmdType == OBTYPE.ASME_SIZE_COMMAND || cmdType == OBTYPE.ISO_SIZE_COMMAND)
             {
                 return DimensionType.Size;
             }
