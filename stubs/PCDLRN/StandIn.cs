@@ -160,6 +160,8 @@ namespace PCDLRN.StandIn
         private readonly StandInApplication _app;
         private readonly int? _version;
         private readonly Dictionary<string, string> _info = new(StringComparer.OrdinalIgnoreCase);
+        /// <summary>The part's own lines (PART/...), kept for saving.</summary>
+        private readonly List<string> _partLines = new();
 
         internal StandInPartProgram(StandInPartPrograms parent, StandInApplication app, string fullName)
         {
@@ -184,8 +186,6 @@ namespace PCDLRN.StandIn
 
         /// <summary>The commands in file order (Item is 1-based).</summary>
         public List<Command> CommandList { get; } = new();
-        /// <summary>The part's own lines (PART/...), kept for saving.</summary>
-        private readonly List<string> _partLines = new();
 
         internal bool IsOlder => _version < _app.Version;
         internal Application App => _app;

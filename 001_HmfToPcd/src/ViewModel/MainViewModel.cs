@@ -34,6 +34,7 @@ namespace HmfToPcd.ViewModel
 
         [ObservableProperty]
         [NotifyCanExecuteChangedFor(nameof(StartProcessCommand))]
+        [NotifyPropertyChangedFor(nameof(PcdConnectStatus))]
         public partial LORROTIX.Pcdmis.Automation.AutomationBase? PcdAutomation { get; set; }
 
         [ObservableProperty]
