@@ -90,12 +90,10 @@ public class DimensionTests
     }
 
     [Fact]
-    public void KeyedInLowerToleranceIsAlwaysNegativeOrZero()
+    public void AZeroKeyedInLowerToleranceStaysZero()
     {
-        using var routine = new Routine(KeyIn("-0.2"), KeyIn("0").Replace("KEY1", "KEY2"));
-
-        Assert.Equal(-0.2, new DimensionBase(routine["KEY1"]).Items[0].LTol);
-        Assert.Equal(0, new DimensionBase(routine["KEY2"]).Items[0].LTol);
+        // Any other keyed-in minus tolerance is shown negative (see above).
+        Assert.Equal(["KeyIn KEY1 DIMENSION_KEYIN M INCH STATS nom=5 ut=0.1 lt=0 mes=0 dev=0"], Rows(KeyIn("0")));
     }
 
     [Fact]
