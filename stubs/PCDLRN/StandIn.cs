@@ -244,14 +244,18 @@ namespace PCDLRN.StandIn
         private void ReadPartLine(string entries)
         {
             _partLines.Add("PART/" + entries);
+            // "<object>.<member>" sets a member of the settings or of the application's licence objects.
+            var objects = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase)
+            {
+                [nameof(PartProgramSettings)] = PartProgramSettings,
+                [nameof(LmsLicense)] = _app.LmsLicense,
+                [nameof(PortLock)] = _app.PortLock,
+            };
             foreach (var (key, value) in RoutineLine.Entries(entries))
             {
-                if (key.StartsWith("PartProgramSettings.", StringComparison.OrdinalIgnoreCase))
-                    Bag.Of(PartProgramSettings).Set(key["PartProgramSettings.".Length..], value);
-                else if (key.StartsWith("LmsLicense.", StringComparison.OrdinalIgnoreCase))
-                    Bag.Of(_app.LmsLicense).Set(key["LmsLicense.".Length..], value);
-                else if (key.StartsWith("PortLock.", StringComparison.OrdinalIgnoreCase))
-                    Bag.Of(_app.PortLock).Set(key["PortLock.".Length..], value);
+                var dot = key.IndexOf('.');
+                if (dot > 0 && objects.TryGetValue(key[..dot], out var target))
+                    Bag.Of(target).Set(key[(dot + 1)..], value);
                 else
                     _info[key] = value;
             }
