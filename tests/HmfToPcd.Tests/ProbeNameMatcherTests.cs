@@ -41,6 +41,9 @@ public class ProbeNameMatcherTests
         var map = ProbeNameMatcher.AlignTipSlots(["T5", "TIP2A0B0", "T7", "T5A90B0"], Probe("P", 6, 4));
 
         Assert.Equal(new Dictionary<string, string> { ["T5"] = "T4", ["T2"] = "T6", ["T7"] = "T3" }, map);
+        // A fallback number that a probe tip already takes moves on to the next free one.
+        Assert.Equal(new Dictionary<string, string> { ["T1"] = "T1", ["T2"] = "T3", ["T3"] = "T4" },
+            ProbeNameMatcher.AlignTipSlots(["T1", "T2", "T3"], Probe("P", 1, 3)));
     }
 
     [Fact]

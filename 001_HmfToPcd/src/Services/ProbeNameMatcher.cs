@@ -198,9 +198,14 @@ public static partial class ProbeNameMatcher
         for (var i = 0; i < sourceSlots.Count; i++)
         {
             var oldSlot = sourceSlots[i];
-            // Pairing is by position, and slots past the probe's tips fall back to i+1. Example:
-            // source slots 5, 2, 7 with probe tips 4, 6 give T5→T4, T2→T6 and T7→T3.
+            // Pairing is by position, and slots past the probe's tips fall back to i+1, or the next
+            // number not yet given. Example: source slots 5, 2, 7 with probe tips 4, 6 give T5→T4,
+            // T2→T6 and T7→T3; source slots 1, 2, 3 with probe tips 1, 3 give T3→T4.
             var newSlot = i < hexSlots.Count ? hexSlots[i] : i + 1;
+            while (map.ContainsValue($"T{newSlot}"))
+            {
+                newSlot++;
+            }
             map[$"T{oldSlot}"] = $"T{newSlot}";
         }
 
