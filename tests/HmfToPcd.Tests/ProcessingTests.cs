@@ -1,5 +1,7 @@
+using System.Reflection;
 using HmfToPcd.Model;
 using PCDLRN;
+using PCDLRN.StandIn;
 
 namespace HmfToPcd.Tests;
 
@@ -80,8 +82,20 @@ public class ProcessingTests
         s.Files.Write("routines/a.prg", "LOADPROBE/TP20 STAR Ø4", "TIP/T3A0B0", "TIP/T9");
         s.Files.Write("routines/same.prg", "LOADPROBE/TP20_STAR");
         s.Files.Write("routines/gone.prg", "LOADPROBE/TP20 STAR Ø4");
+        s.Files.Write("routines/locked.prg", "VERSION/2020", "LOADPROBE/TP20 STAR Ø4", "TIP/T3A0B0");
         await s.MappedAsync();
         File.Delete(s.RoutinePath("gone.prg"));
+        // locked.prg's tip cannot be written: its probe is still replaced.
+        s.App.OnPCDMessageBoxOpen += box =>
+        {
+            if (box.HasButton(ENUM_BUTTON_TYPE.IDOK) && box.Parent.FullName == s.RoutinePath("locked.prg"))
+            {
+                var command = ((StandInPartProgram)box.Parent).CommandList[1];
+                var tip = DispatchProxy.Create<ActiveTip, ReadOnlyTip>();
+                Bag.Of(tip).Set(nameof(ActiveTip.TipID), command.ActiveTipCommand.TipID);
+                Bag.Of(command).Set(nameof(command.ActiveTipCommand), tip);
+            }
+        };
 
         await s.ViewModel.StartProcessCommand.ExecuteAsync(null);
 
@@ -90,6 +104,38 @@ public class ProcessingTests
         Assert.Equal(RoutineStatus.MappingIssue, s.Routine("a.prg").Status);
         Assert.Equal(RoutineStatus.MappingIssue, s.Routine("same.prg").Status);
         Assert.Equal(RoutineStatus.MappingIssue, s.Routine("gone.prg").Status);
+        Assert.Equal(["VERSION/2025", "LOADPROBE/TP20_STAR", "TIP/T3A0B0"], s.Files.Read("routines/locked.prg"));
+        Assert.Equal(RoutineStatus.MappingIssue, s.Routine("locked.prg").Status);
+    }
+
+    public class ReadOnlyTip : Bag
+    {
+        protected override object Invoke(MethodInfo targetMethod, object[] args) =>
+            targetMethod.Name == "set_TipID" ? throw new InvalidOperationException("The tip cannot be changed.") : base.Invoke(targetMethod, args);
+    }
+
+    [Fact]
+    public async Task ARoutineThatFailsEndsTheRunAndIsMarked()
+    {
+        using var s = new Scenario();
+        s.Files.Write("routines/c.prg", "VERSION/2020", "LOADPROBE/TP20 STAR Ø4", "TIP/T3A0B0");
+        File.Delete(s.RoutinePath("sub/b.prg"));
+        await s.MappedAsync();
+        // a.prg cannot be saved: a folder stands where its file was.
+        s.App.OnPCDMessageBoxOpen += box =>
+        {
+            if (box.HasButton(ENUM_BUTTON_TYPE.IDOK) && box.Parent.FullName == s.RoutinePath("a.prg"))
+            {
+                File.Delete(s.RoutinePath("a.prg"));
+                Directory.CreateDirectory(s.RoutinePath("a.prg"));
+            }
+        };
+
+        await s.ViewModel.StartProcessCommand.ExecuteAsync(null);
+
+        Assert.Equal([RoutineStatus.NotReplaced, RoutineStatus.Pending], s.ViewModel.Routines!.Select(r => r.Status));
+        Assert.StartsWith("Processing failed: ", s.ViewModel.StatusMessage);
+        Assert.False(s.ViewModel.IsProcessing);
     }
 
     [Fact]

@@ -208,8 +208,15 @@ public sealed partial class PcdmisService : IDisposable
         {
             SetStatus("Processing cancelled");
         }
-        catch (Exception)
+        catch (Exception ex)
         {
+            // The run ends here; the routine that failed is marked and the failure reported.
+            foreach (var failed in routines.Where(r => r.Status == RoutineStatus.Processing))
+            {
+                failed.Status = RoutineStatus.NotReplaced;
+            }
+            Serilog.Log.Error(ex, "Processing routines failed");
+            SetStatus($"Processing failed: {ex.Message}");
         }
         finally
         {
@@ -333,6 +340,8 @@ public sealed partial class PcdmisService : IDisposable
                 }
                 catch (Exception ex) when (ex is not OperationCanceledException)
                 {
+                    // A replacement that was not applied keeps the routine from ending as Completed.
+                    unresolvedMapping = true;
                     Serilog.Log.Error(ex, "Replacing probe/tip failed at command {Index}", i);
                 }
 
