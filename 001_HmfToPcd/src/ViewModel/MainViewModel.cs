@@ -55,6 +55,8 @@ namespace HmfToPcd.ViewModel
         [NotifyCanExecuteChangedFor(nameof(CancelProcessCommand))]
         [NotifyCanExecuteChangedFor(nameof(StartProcessCommand))]
         [NotifyCanExecuteChangedFor(nameof(SaveMappingCommand))]
+        [NotifyCanExecuteChangedFor(nameof(GenerateMappingCommand))]
+        [NotifyCanExecuteChangedFor(nameof(AnalyzeRoutinesCommand))]
         public partial bool IsProcessing { get; set; }
 
         [ObservableProperty]
@@ -1028,10 +1030,11 @@ namespace HmfToPcd.ViewModel
                 if (!string.IsNullOrWhiteSpace(pcdProbeFolder))
                     PcdProbeFolder = pcdProbeFolder;
             }
-            catch
+            catch (Exception ex)
             {
                 // Any connect failure leaves the service disconnected and PcdAutomation null.
                 // finally refreshes StartProcess either way.
+                Log.Warning(ex, "Connecting to PC-DMIS failed");
                 _pcdmisService.Disconnect();
                 PcdAutomation = null;
             }
