@@ -75,6 +75,10 @@ public class DimensionTests
         var tp = items[2];
         Assert.Equal(("POS", "MMC", "A", "B", EnumTolZoneType.Diameter, true), (tp.Symbol, tp.TpModifier, tp.Datum1, tp.Datum2, tp.TolZoneType, tp.IsTruePosition));
         Assert.True(items[4].IsTruePosition);
+        // The size rows belong to the command, not to each segment.
+        Assert.Equal(2, Rows(Geotol.Replace("SegmentCount=1", "SegmentCount=2") + "; get_GetFieldValueEx(SEGMENT_TYPE,1,SEG=2)=0").Count(r => r.Contains("DF_LOCATION")));
+        // A label line without its deviation line fails the build instead of giving a partial list.
+        Assert.Throws<IndexOutOfRangeException>(() => Rows(Geotol.Replace("REPORT_LABEL_DEV,1,SEG=1)=0.1\\n0.05", "REPORT_LABEL_DEV,1,SEG=1)=0.1")));
     }
 
     [Fact]

@@ -63,8 +63,8 @@ namespace LORROTIX.Pcdmis.Dimensions
 
             WrappedToleranceCommand _wt = new(cmd);
             
-            // Any exception from the COM calls ends the build. The empty catch then returns the
-            // rows added up to that point, so the list may be partial.
+            // Any exception from the COM calls ends the build and reaches the caller, so no partial
+            // list is returned as if it were complete.
             try
             {
                 // Основная информация
@@ -101,10 +101,10 @@ namespace LORROTIX.Pcdmis.Dimensions
                     }
 
                     // Size rows appear only when the USE_SIZE field parses as 1. A null or
-                    // non-numeric value adds none. This block sits inside the segment loop, so it
-                    // runs once per segment.
+                    // non-numeric value adds none. The sizes belong to the whole command, so they
+                    // are added with the first segment only.
                     object? _sizePropObj = cmd.get_GetFieldValueEx(ENUM_FIELD_TYPES.USE_SIZE, P1, "SIZE");
-                    if (int.TryParse(_sizePropObj?.ToString(), out int result) && result == 1)
+                    if (_i == 1 && int.TryParse(_sizePropObj?.ToString(), out int result) && result == 1)
                     {
                         bool _isFceDatumUsed = !string.IsNullOrEmpty(cmd.GetTextEx(ENUM_FIELD_TYPES.MODIFIER_LIST, 0, "SIZE"));
                         // With a modifier list, each size takes two consecutive indices, so the
@@ -227,7 +227,7 @@ namespace LORROTIX.Pcdmis.Dimensions
                         // Labels are newline separated. Several lines give one row per axis,
                         // paired by position with the nominal, measured and deviation lines. Those
                         // texts therefore need at least as many lines as the labels, or the index
-                        // error ends the build through the outer catch.
+                        // error ends the build and reaches the caller.
                         string _reportLabelAxis = cmd.GetTextEx(ENUM_FIELD_TYPES.REPORT_LABEL_AXIS, P1: _j, P2: SEG);
                         string[] _reportLabelAxis_items = _reportLabelAxis.Split('\n');
                         if (_reportLabelAxis_items.Length > 1) // "TP\nX\nY"
@@ -347,6 +347,7 @@ namespace LORROTIX.Pcdmis.Dimensions
             }
             catch (Exception)
             {
+                throw;
             }
             return _items;
         }

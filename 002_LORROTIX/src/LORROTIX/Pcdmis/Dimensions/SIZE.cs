@@ -76,8 +76,8 @@ namespace LORROTIX.Pcdmis.Dimensions
             if (cmd == null || string.IsNullOrEmpty(cmd.ID))
                 return dims;
 
-            // Any exception during mapping is swallowed, and rows added before it stay. An ASME
-            // command whose lower row fails therefore returns only the upper row.
+            // Any exception during mapping reaches the caller, so an ASME command whose lower row
+            // fails does not return only the upper row.
             try
             {
                 OBTYPE oType = cmd.Type;
@@ -106,7 +106,7 @@ namespace LORROTIX.Pcdmis.Dimensions
                     }
                 }
             }
-            catch (Exception) { }
+            catch (Exception) { throw; }
 
             return dims;
         }
