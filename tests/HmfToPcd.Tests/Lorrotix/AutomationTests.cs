@@ -36,6 +36,14 @@ public class AutomationTests
         Assert.False(automation.RoutineIsOpen("/nowhere/a.prg", "Offline", includeCad: false));
         Assert.False(await automation.RoutineIsOpenAsync("/nowhere/a.prg", "a.cad", "Offline", useRoutineStatus: true));
         Assert.False(automation.RoutineIsOpen(" ", "Offline"));
+
+        // With a routine already held, a failed open still reports failure.
+        using var files = new TestFiles();
+        Assert.True(automation.RoutineIsOpen(files.Write("a.prg", "LOADPROBE/P1"), "Offline"));
+        Assert.False(automation.RoutineIsOpen("/nowhere/a.prg", "Offline"));
+        Assert.False(automation.RoutineIsOpen("/nowhere/a.prg", "a.cad", "Offline"));
+        Assert.False(await automation.RoutineIsOpenAsync("/nowhere/a.prg", "Offline"));
+        Assert.False(await automation.RoutineIsOpenAsync("/nowhere/a.prg", "a.cad", "Offline"));
     }
 
     [Fact]
@@ -66,7 +74,7 @@ public class AutomationTests
     }
 
     [Fact]
-    public void CloseApplicationQuitsOnlyWhenEveryRoutineClosesAndDisconnects()
+    public async Task CloseApplicationQuitsOnlyWhenEveryRoutineClosesAndDisconnects()
     {
         using var routine = new Routine("LOADPROBE/P1");
 
@@ -75,6 +83,12 @@ public class AutomationTests
         Assert.True(routine.App.HasQuit);
         Assert.Null(routine.Automation.App);
         Assert.False(routine.Automation.IsAppConnected);
+
+        // The asynchronous form can be awaited.
+        using var other = new Routine("LOADPROBE/P1");
+        await other.Automation.CloseApplicationAsync();
+        Assert.True(other.App.HasQuit);
+        Assert.Null(other.Automation.App);
     }
 
     [Fact]

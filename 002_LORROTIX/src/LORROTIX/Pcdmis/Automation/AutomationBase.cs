@@ -349,7 +349,7 @@ public class AutomationBase : IDisposable
     try
     {
       // Without Cmds, a temporary connection is made. It fills only locals, which the finally
-      // block releases, and leaves the instance fields untouched.
+      // block releases unless they are the very objects held in App and Part, so those stay usable.
       var cmds = Cmds;
       if (cmds is null)
       {
@@ -392,8 +392,10 @@ public class AutomationBase : IDisposable
     {
       // Objects are released in reverse order of acquisition.
       ReleaseSingleComObject(ref localCmds);
-      ReleaseSingleComObject(ref localPart);
-      ReleaseSingleComObject(ref localApp);
+      if (!ReferenceEquals(localPart, _part))
+        ReleaseSingleComObject(ref localPart);
+      if (!ReferenceEquals(localApp, _app))
+        ReleaseSingleComObject(ref localApp);
     }
   }
 
@@ -605,7 +607,7 @@ public class AutomationBase : IDisposable
   /// <summary>
   /// (Experimental) When no part is open, closes the PC-DMIS application asynchronously.
   /// </summary> 
-  public async void CloseApplicationAsync()
+  public async Task CloseApplicationAsync()
   {
     if (App is not null)
     {
@@ -794,11 +796,11 @@ public class AutomationBase : IDisposable
     {
       try
       {
-        // A failed open leaves Part unchanged, so the result reports whatever Part held before.
+        // A failed open leaves Part unchanged and reports false.
         Part = App.PartPrograms.Open(routineName, machineName);
       }
       catch (Exception)
-      { }
+      { return false; }
     }
 
     return Part is not null;
@@ -816,7 +818,7 @@ public class AutomationBase : IDisposable
         Part = App.PartPrograms.OpenRoutine(routineName, cadName, machineName);
       }
       catch (Exception)
-      { }
+      { return false; }
     }
 
     return Part is not null;
@@ -883,7 +885,7 @@ public class AutomationBase : IDisposable
         Part = await Task.Run(() => { return App.PartPrograms.Open(routineName, machineName); });
       }
       catch (Exception)
-      { }
+      { return false; }
     }
 
     return Part is not null;
@@ -901,7 +903,7 @@ public class AutomationBase : IDisposable
         Part = await Task.Run(() => { return App.PartPrograms.OpenRoutine(routineName, cadName, machineName); });
       }
       catch (Exception)
-      { }
+      { return false; }
     }
 
     return Part is not null;
