@@ -38,13 +38,19 @@ public class ProcessingTests
         Assert.Equal(ENUM_BUTTON_TYPE.IDYES, s.App.MessageBoxes.Last().Pressed);
     }
 
+    /// <summary>a.prg and c.prg, both older than the application, loaded and mapped.</summary>
+    private static async Task<Scenario> TwoRoutinesAsync()
+    {
+        var s = new Scenario();
+        s.Files.Write("routines/c.prg", "VERSION/2020", "LOADPROBE/TP20 STAR Ø4", "TIP/T3A0B0");
+        File.Delete(s.RoutinePath("sub/b.prg"));
+        return await s.MappedAsync();
+    }
+
     [Fact]
     public async Task CancelStopsTheRunBetweenRoutines()
     {
-        using var s = new Scenario();
-        s.Files.Write("routines/c.prg", "VERSION/2020", "LOADPROBE/TP20 STAR Ø4", "TIP/T3A0B0");
-        File.Delete(s.RoutinePath("sub/b.prg"));
-        await s.MappedAsync();
+        using var s = await TwoRoutinesAsync();
         // Cancel while the first routine is being saved.
         s.App.OnPCDMessageBoxOpen += box =>
         {
@@ -117,10 +123,7 @@ public class ProcessingTests
     [Fact]
     public async Task ARoutineThatFailsEndsTheRunAndIsMarked()
     {
-        using var s = new Scenario();
-        s.Files.Write("routines/c.prg", "VERSION/2020", "LOADPROBE/TP20 STAR Ø4", "TIP/T3A0B0");
-        File.Delete(s.RoutinePath("sub/b.prg"));
-        await s.MappedAsync();
+        using var s = await TwoRoutinesAsync();
         // a.prg cannot be saved: a folder stands where its file was.
         s.App.OnPCDMessageBoxOpen += box =>
         {
