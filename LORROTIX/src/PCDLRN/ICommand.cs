@@ -529,7 +529,7 @@ namespace PCDLRN
 
         [return: MarshalAs(UnmanagedType.BStr)]
         [DispId(0x89), MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
-        string GetTextEx(ENUM_FIELD_TYPES DataType, int P1, [In, MarshalAs(UnmanagedType.BStr)] string P2);
+        string GetTextEx(ENUM_FIELD_TYPES DataType, int TypeIndex, [In, MarshalAs(UnmanagedType.BStr)] string Content);
 
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(0x8a)]
         bool PutTextEx([In, MarshalAs(UnmanagedType.BStr)] string NewVal, ENUM_FIELD_TYPES DataType, int TypeIndex, [In, MarshalAs(UnmanagedType.BStr)] string Content);

@@ -124,7 +124,7 @@ namespace LORROTIX.Pcdmis.Dimensions
                                 Type = "DIMENSION_TRUE_DF_LOCATION",
                                 OutputMode = _outputMode,
                                 Symbol = _symbol,
-                                Feat1 = cmd.GetTextEx(ENUM_FIELD_TYPES.MODIFIER_LIST, P1: _sizeIndex, P2: "SIZE"),
+                                Feat1 = cmd.GetTextEx(ENUM_FIELD_TYPES.MODIFIER_LIST, TypeIndex: _sizeIndex, Content: "SIZE"),
                                 LTol = Helper.MapLtol(_wt.SizeMinusTol(_sizeIndex), minusTolShowNegative),
                                 UTol = _wt.SizePlusTol(_sizeIndex),
                                 Nom = _wt.SizeNominal(_sizeIndex),
@@ -151,7 +151,7 @@ namespace LORROTIX.Pcdmis.Dimensions
                                     Type = "DIMENSION_TRUE_DF_LOCATION",
                                     OutputMode = _outputMode,
                                     Symbol = _symbol,
-                                    Feat1 = cmd.GetTextEx(ENUM_FIELD_TYPES.MODIFIER_LIST, P1: _sizeIndexNext, P2: "SIZE"),
+                                    Feat1 = cmd.GetTextEx(ENUM_FIELD_TYPES.MODIFIER_LIST, TypeIndex: _sizeIndexNext, Content: "SIZE"),
                                     LTol = Helper.MapLtol(_wt.SizeMinusTol(_sizeIndexNext), minusTolShowNegative),
                                     UTol = _wt.SizePlusTol(_sizeIndexNext),
                                     Nom = _wt.SizeNominal(_sizeIndexNext),
@@ -174,7 +174,7 @@ namespace LORROTIX.Pcdmis.Dimensions
                     int _datumFceCount = 0;
                     if (_showOptions == 2)
                     {
-                        string? _featStr = cmd.GetTextEx(ENUM_FIELD_TYPES.DATUM_FOS_FEATNAME, P1: 1, P2: SEG);
+                        string? _featStr = cmd.GetTextEx(ENUM_FIELD_TYPES.DATUM_FOS_FEATNAME, TypeIndex: 1, Content: SEG);
                         string[] _featItems = _featStr.Split('\n');
                         foreach (string item in _featItems)
                         {
@@ -197,7 +197,7 @@ namespace LORROTIX.Pcdmis.Dimensions
                             AxisLetter = $"D{i}",
                             Type = $"DIMENSION_TRUE_D{i}_LOCATION",
                             Symbol = _symbolByType,
-                            Feat1 = cmd.GetTextEx(ENUM_FIELD_TYPES.DATUM_FOS_FEATNAME, P1: i, P2: "SIZE"),
+                            Feat1 = cmd.GetTextEx(ENUM_FIELD_TYPES.DATUM_FOS_FEATNAME, TypeIndex: i, Content: "SIZE"),
                             LTol = Helper.MapLtol(_wt.DatumFosMinusTol(i), minusTolShowNegative),
                             UTol = _wt.DatumFosPlusTol(i),
                             Nom = _wt.DatumFosNominal(i),
@@ -228,13 +228,13 @@ namespace LORROTIX.Pcdmis.Dimensions
                         // paired by position with the nominal, measured and deviation lines. Those
                         // texts therefore need at least as many lines as the labels, or the index
                         // error ends the build and reaches the caller.
-                        string _reportLabelAxis = cmd.GetTextEx(ENUM_FIELD_TYPES.REPORT_LABEL_AXIS, P1: _j, P2: SEG);
+                        string _reportLabelAxis = cmd.GetTextEx(ENUM_FIELD_TYPES.REPORT_LABEL_AXIS, TypeIndex: _j, Content: SEG);
                         string[] _reportLabelAxis_items = _reportLabelAxis.Split('\n');
                         if (_reportLabelAxis_items.Length > 1) // "TP\nX\nY"
                         {
-                            string[]? _nom = cmd.GetTextEx(ENUM_FIELD_TYPES.REPORT_LABEL_NOMINAL, P1: _j, P2: SEG).Split('\n');
-                            string[]? _mes = cmd.GetTextEx(ENUM_FIELD_TYPES.REPORT_LABEL_MEAS, P1: _j, P2: SEG).Split('\n');
-                            string[]? _dev = cmd.GetTextEx(ENUM_FIELD_TYPES.REPORT_LABEL_DEV, P1: _j, P2: SEG).Split('\n');
+                            string[]? _nom = cmd.GetTextEx(ENUM_FIELD_TYPES.REPORT_LABEL_NOMINAL, TypeIndex: _j, Content: SEG).Split('\n');
+                            string[]? _mes = cmd.GetTextEx(ENUM_FIELD_TYPES.REPORT_LABEL_MEAS, TypeIndex: _j, Content: SEG).Split('\n');
+                            string[]? _dev = cmd.GetTextEx(ENUM_FIELD_TYPES.REPORT_LABEL_DEV, TypeIndex: _j, Content: SEG).Split('\n');
 
                             string _feat1 = _wt.FeatureID(_j);
 
