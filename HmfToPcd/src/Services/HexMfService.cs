@@ -2,24 +2,22 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
+using HmfToPcd.Model;
 using LORROTIX.Model;
 using Serilog;
 using HmfProbe = LORROTIX.Model.Probe;
-using HmfTip = LORROTIX.Model.Tip;
-using HmfTipInfo = HmfToPcd.Model.HexTipInfo;
-using HmfProbeInfo = HmfToPcd.Model.HexProbeInfo;
 
 namespace HmfToPcd.Services
 {
     /// <summary>
     /// HexMF-Datenbank als Faktendatenquelle.
     /// LORROTIX wird ausschließlich hinter diesem Service verwendet; der Rest der App
-    /// kennt nur das isolierte Modell HmfProbeInfo.
+    /// kennt nur das isolierte Modell HexProbeInfo.
     /// Reine Lese-/Cache-Schicht.
     /// </summary>
     public sealed class HexMfService
     {
-        private List<HmfProbeInfo>? _cache;
+        private List<HexProbeInfo>? _cache;
 
         /// <summary>
         /// False again after Invalidate or a failed load.
@@ -27,7 +25,7 @@ namespace HmfToPcd.Services
         public bool IsLoaded => _cache != null;
 
         /// <summary>Lädt (und cacht) alle HMF-Sonden.</summary>
-        public async Task<IReadOnlyList<HmfProbeInfo>> GetProbesAsync(CancellationToken cancellationToken = default)
+        public async Task<IReadOnlyList<HexProbeInfo>> GetProbesAsync(CancellationToken cancellationToken = default)
         {
             // Every caller gets the same list until Invalidate. Each call starts a load until one
             // succeeds.
@@ -72,9 +70,9 @@ namespace HmfToPcd.Services
         public void Invalidate() => _cache = null;
 
         /// <summary>LORROTIX-Modell → isoliertes App-Modell.</summary>
-        internal static List<HmfProbeInfo> Convert(IEnumerable<HmfProbe> probes)
+        internal static List<HexProbeInfo> Convert(IEnumerable<HmfProbe> probes)
         {
-            var result = new List<HmfProbeInfo>();
+            var result = new List<HexProbeInfo>();
             foreach (var probe in probes)
             {
                 // A non-null AssemblyName wins over Id even when blank, and a blank chosen name
@@ -85,24 +83,24 @@ namespace HmfToPcd.Services
                     continue;
                 }
 
-                var tips = new List<HmfTipInfo>();
+                var tips = new List<HexTipInfo>();
                 foreach (var tip in probe.Tips)
                 {
                     var tipName = tip.Name;
                     // When parsing succeeds, the parsed number is used in place of tip.Number.
-                    if (ProbeNameMatcher.TryParseTip(tipName, out var index, out var length, out var angle))
+                    if (ProbeNameMatcher.TryParseTip(tipName, out var number, out var a, out var b))
                     {
-                        tips.Add(new HmfTipInfo(tipName, index, length, angle));
+                        tips.Add(new HexTipInfo(tipName, number, a, b));
                     }
                     else
                     {
                         // Kein gültiges Tip-Format: Name und Nummer bleiben erhalten,
-                        // Länge und Winkel sind unbekannt.
-                        tips.Add(new HmfTipInfo(tipName, tip.Number, null, null));
+                        // die Winkel A und B sind unbekannt.
+                        tips.Add(new HexTipInfo(tipName, tip.Number, null, null));
                     }
                 }
 
-                result.Add(new HmfProbeInfo(name, tips));
+                result.Add(new HexProbeInfo(name, tips));
             }
 
             // deterministische Reihenfolge

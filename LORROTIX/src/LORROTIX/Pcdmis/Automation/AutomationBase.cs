@@ -591,17 +591,17 @@ public class AutomationBase : IDisposable
   public bool ProcessClosed(int timeOutInSeconds = 20)
   {
     int t = 0;
-    var process = false;
+    var closed = false;
     // The process is polled once per second while t stays within the timeout. With 20, that is up
     // to 21 checks, about 21 s. Because the delay follows each check, even success takes at least
     // 1 s.
-    while (false == (process || t > timeOutInSeconds))
+    while (false == (closed || t > timeOutInSeconds))
     {
-      process = !ProcessRunning();
+      closed = !ProcessRunning();
       Task.Delay(1000).Wait();
       t += 1;
     }
-    return process;
+    return closed;
   }
 
   /// <summary>

@@ -78,7 +78,7 @@ namespace LORROTIX.Pcdmis.Dimensions
                 OBTYPE _parentType = _wt.Parent.Type;
                 string _symbolByType = Helper.DimSymbolByType(_parentType);
                 bool _isMarked = cmd.Marked;
-                bool _skiped = cmd.Skipped;
+                bool _isSkipped = cmd.Skipped;
 
                 // Единицы измерения и режим вывода
                 int _unitTypeInt = cmd.get_GetToggleValue(ENUM_FIELD_TYPES.UNIT_TYPE, 0);
@@ -110,10 +110,10 @@ namespace LORROTIX.Pcdmis.Dimensions
                         // With a modifier list, each size takes two consecutive indices, so the
                         // offset grows by one per size. Sizes 1 and 2 then read indices 1,2 and
                         // 3,4; without the list they read 1 and 2.
-                        int _diameterItemsCountRemainder = 0;
+                        int _sizeIndexOffset = 0;
                         for (int _j = 1; _j <= _sizeCount; _j++)
                         {
-                            int _sizeIndex = _j + _diameterItemsCountRemainder;
+                            int _sizeIndex = _j + _sizeIndexOffset;
                             _items.Add(new DimensionModel()
                             {
                                 Id = _id,
@@ -132,15 +132,15 @@ namespace LORROTIX.Pcdmis.Dimensions
                                 Dev = _wt.SizeDeviation(_sizeIndex),
                                 Oot = _wt.SizeOutOfTol(_sizeIndex),
                                 IsMarked = _isMarked,
-                                IsSkipped = _skiped,
+                                IsSkipped = _isSkipped,
                                 DimType = DimensionType.GeoTol,
                             });
 
                             // Second row for the same size, read at the next index.
                             if (_isFceDatumUsed)
                             {
-                                _diameterItemsCountRemainder++;
-                                int _sizeIndexNext = _j + _diameterItemsCountRemainder;
+                                _sizeIndexOffset++;
+                                int _sizeIndexNext = _j + _sizeIndexOffset;
                                 _items.Add(new DimensionModel()
                                 {
                                     Id = _id,
@@ -159,7 +159,7 @@ namespace LORROTIX.Pcdmis.Dimensions
                                     Dev = _wt.SizeDeviation(_sizeIndexNext),
                                     Oot = _wt.SizeOutOfTol(_sizeIndexNext),
                                     IsMarked = _isMarked,
-                                    IsSkipped = _skiped,
+                                    IsSkipped = _isSkipped,
                                     DimType = DimensionType.GeoTol,
                                 });
                             }
@@ -205,7 +205,7 @@ namespace LORROTIX.Pcdmis.Dimensions
                             Dev = _wt.DatumFosDeviation(i),
                             Oot = _wt.DatumFosOutTol(i),
                             IsMarked = _isMarked,
-                            IsSkipped = _skiped,
+                            IsSkipped = _isSkipped,
                             DimType = DimensionType.GeoTol,
                         });
                     }
@@ -260,7 +260,7 @@ namespace LORROTIX.Pcdmis.Dimensions
                                     Mes = Converter.StringToDoubleConverter(_mes[_k]),
                                     Dev = Converter.StringToDoubleConverter(_dev[_k]),
                                     IsMarked = _isMarked,
-                                    IsSkipped = _skiped,
+                                    IsSkipped = _isSkipped,
                                     DimType = DimensionType.GeoTol,
                                     IsMainAxis = Helper.CheckIsMainAxis(_axisLetter),
                                 };
@@ -336,7 +336,7 @@ namespace LORROTIX.Pcdmis.Dimensions
                                 Max = _wt.SegmentDimMax(_i, _j),
                                 Bonus = _wt.SegmentDimBonus(_i, _j),
                                 IsMarked = _isMarked,
-                                IsSkipped = _skiped,
+                                IsSkipped = _isSkipped,
                                 DimType = DimensionType.GeoTol,
                                 IsMainAxis = Helper.CheckIsMainAxis(_axisLetterFirstItem),
                                 IsTruePosition = isTP,

@@ -61,9 +61,9 @@ namespace LORROTIX.Pcdmis.Dimensions
 
             string _id = cmd.ID;
             string _displayId = cmd.DisplayID;
-            OBTYPE _unitType = cmd.Type;
-            string _unitTypeStr = _unitType.ToString();
-            string _symbolStr = Helper.DimSymbolByType(_unitType);
+            OBTYPE _type = cmd.Type;
+            string _typeStr = _type.ToString();
+            string _symbolStr = Helper.DimSymbolByType(_type);
             string _uid = Converter.UniqueIdToStringConverter(UId);            
 
             // Units and output mode come from the first following command and are applied to every
@@ -88,7 +88,7 @@ namespace LORROTIX.Pcdmis.Dimensions
                     DisplayId = _displayId,
                     UniqId = _uid,
                     Unit = _unitStr,
-                    Type = _unitTypeStr,
+                    Type = _typeStr,
                     OutputMode = _outMode,
                     AxisLetter = _wd.AxisLetter,
                     Symbol = _symbolStr,

@@ -86,8 +86,8 @@ namespace LORROTIX.Pcdmis.Dimensions
                 // index 2.
                 if (oType == OBTYPE.ASME_SIZE_COMMAND)
                 {
-                    ab(dims, DimModel(ENUM_FIELD_TYPES.UPPER_SIZE, 1));
-                    ab(dims, DimModel(ENUM_FIELD_TYPES.LOWER_SIZE, 2));
+                    AddIfNotNull(dims, DimModel(ENUM_FIELD_TYPES.UPPER_SIZE, 1));
+                    AddIfNotNull(dims, DimModel(ENUM_FIELD_TYPES.LOWER_SIZE, 2));
                 }
                 else if (oType == OBTYPE.ISO_SIZE_COMMAND)
                 {
@@ -97,12 +97,12 @@ namespace LORROTIX.Pcdmis.Dimensions
 
                     if (mode == 3)
                     {
-                        ab(dims, DimModel(ENUM_FIELD_TYPES.DIM_DEVIATION, 1));
+                        AddIfNotNull(dims, DimModel(ENUM_FIELD_TYPES.DIM_DEVIATION, 1));
                     }
                     else if (mode is 1 or 2)
                     {
-                        ab(dims, DimModel(ENUM_FIELD_TYPES.UPPER_SIZE, 1));
-                        ab(dims, DimModel(ENUM_FIELD_TYPES.LOWER_SIZE, 2));
+                        AddIfNotNull(dims, DimModel(ENUM_FIELD_TYPES.UPPER_SIZE, 1));
+                        AddIfNotNull(dims, DimModel(ENUM_FIELD_TYPES.LOWER_SIZE, 2));
                     }
                 }
             }
@@ -237,7 +237,7 @@ namespace LORROTIX.Pcdmis.Dimensions
         /// <summary>
         /// Adds a model to the target binding list if not null.
         /// </summary>
-        internal static void ab(BindingList<DimensionModel> target, DimensionModel dm)
+        internal static void AddIfNotNull(BindingList<DimensionModel> target, DimensionModel dm)
         {
             // Null models are dropped instead of being added.
             if (dm != null) target.Add(dm);
