@@ -595,7 +595,7 @@ public class AutomationBase : IDisposable
     // The process is polled once per second while t stays within the timeout. With 20, that is up
     // to 21 checks, about 21 s. Because the delay follows each check, even success takes at least
     // 1 s.
-    while (false == (closed || t > timeOutInSeconds))
+    while (!(closed || t > timeOutInSeconds))
     {
       closed = !ProcessRunning();
       Task.Delay(1000).Wait();
@@ -611,8 +611,7 @@ public class AutomationBase : IDisposable
   {
     if (App is not null)
     {
-      var bResult = await AllRoutinesClosedAsync();
-      if (bResult)
+      if (await AllRoutinesClosedAsync())
       {
         App.UserExit = true;
         await Task.Run(() => { App.Quit(); });
@@ -629,7 +628,7 @@ public class AutomationBase : IDisposable
   {
     int t = 0;
     var closed = false;
-    while (false == (closed || t > timeOutInSeconds))
+    while (!(closed || t > timeOutInSeconds))
     {
       closed = !ProcessRunning();
       await Task.Delay(1000);
@@ -665,8 +664,7 @@ public class AutomationBase : IDisposable
       {
         // PartPrograms is indexed from 1 and loses each part that quits, so it is walked from the
         // last part. Each Part assignment also refreshes the minus-tolerance flag.
-        var loopTo = Parts.Count;
-        for (var i = loopTo; i >= 1; i--)
+        for (var i = Parts.Count; i >= 1; i--)
         {
           Part = Parts.Item(i);
           Part.Quit();
@@ -705,8 +703,7 @@ public class AutomationBase : IDisposable
       Parts = App.PartPrograms;
       if (Parts.Count > 0)
       {
-        var loopTo = Parts.Count;
-        for (var i = loopTo; i >= 1; i--)
+        for (var i = Parts.Count; i >= 1; i--)
         {
           Part = Parts.Item(i);
           // Part is read inside the lambda on the worker thread after being assigned here.
@@ -776,8 +773,7 @@ public class AutomationBase : IDisposable
         Cmd = Cmds?.Item(1);
         if (Cmd is not null)
         {
-          var r = await Task.Run(() => { return Cmd.SolveExpression($"GETSETTING(\"LANGSTR({number})\")").StringValue; });
-          return r;
+          return await Task.Run(() => { return Cmd.SolveExpression($"GETSETTING(\"LANGSTR({number})\")").StringValue; });
         }
       }
     }
@@ -1070,7 +1066,7 @@ public class AutomationBase : IDisposable
   public async Task<bool> ApplicationConnectedAsync()
   {
     // As in the synchronous version, a stopped process leaves App, Parts and Part as they were.
-    var t = await Task.Run(() =>
+    return await Task.Run(() =>
     {
       if (ProcessRunning())
       {
@@ -1086,7 +1082,5 @@ public class AutomationBase : IDisposable
       }
       return App is not null;
     });
-
-    return t;
   }
 }

@@ -3,7 +3,6 @@ using LORROTIX.Pcdmis.Dimensions.ENUMS;
 using LORROTIX.Pcdmis.Dimensions.Helpers;
 using LORROTIX.Pcdmis.Dimensions.Interfaces;
 using PCDLRN;
-using System.Collections.Generic;
 using System.ComponentModel;
 using System.Runtime.InteropServices;
 namespace LORROTIX.Pcdmis.Dimensions
@@ -66,10 +65,7 @@ namespace LORROTIX.Pcdmis.Dimensions
         /// <returns>DimensionModel output view</returns>
         private BindingList<DimensionModel> GetDimensionItems()
         {
-            // The capacity of 1 is not carried into the BindingList. The collection-expression
-            // spread of an empty list just gives an empty result.
-            List<DimensionModel> list = new(1);
-            BindingList<DimensionModel> result = [.. list];
+            BindingList<DimensionModel> result = [];
 
             // A null command or a blank ID gives an empty list, and no fields are read from COM.
             if (cmd == null || string.IsNullOrWhiteSpace(cmd.ID)) return result;

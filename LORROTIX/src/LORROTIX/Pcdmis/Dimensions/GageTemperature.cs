@@ -4,7 +4,6 @@ using LORROTIX.Pcdmis.Dimensions.Helpers;
 using LORROTIX.Pcdmis.Dimensions.Interfaces;
 using LORROTIX.Pcdmis.Wrapped;
 using PCDLRN;
-using System.Collections.Generic;
 using System.ComponentModel;
 using System.Runtime.InteropServices;
 namespace LORROTIX.Pcdmis.Dimensions
@@ -76,9 +75,7 @@ namespace LORROTIX.Pcdmis.Dimensions
         /// <returns>DimensionModel output view</returns>
         private BindingList<DimensionModel> GetDimensionItems()
         {
-            // The capacity of 4 is not carried into the BindingList, so result starts empty.
-            List<DimensionModel> list = new(4);
-            BindingList<DimensionModel> result = [.. list];
+            BindingList<DimensionModel> result = [];
 
             // Only READ_TEMPERATURE commands produce rows. Any other type, or a null command,
             // gives an empty list.
