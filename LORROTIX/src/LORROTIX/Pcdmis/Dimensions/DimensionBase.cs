@@ -48,7 +48,7 @@ namespace LORROTIX.Pcdmis.Dimensions
             cmd = _cmmd;
             // Items is built once during construction. Later changes to the command are not
             // reflected until a new instance is created.
-            Items = GetDimensionItems(); // Preserves factory "getter" behaviour
+            Items = GetDimensionItems();
         }
         /// <summary>
         /// Initializes a new instance of the <see cref="DimensionBase"/> class.
@@ -59,7 +59,7 @@ namespace LORROTIX.Pcdmis.Dimensions
         {
             cmd = _cmmd;
             minusTolShowNegative = _minusTolShowNegative;
-            Items = GetDimensionItems(); // Preserves factory "getter" behaviour
+            Items = GetDimensionItems();
         }
         /// <summary>
         /// Gets the dimension items.

@@ -81,7 +81,7 @@ namespace LORROTIX.Pcdmis.Dimensions
             // gives an empty list.
             if (cmd == null || cmd.Type != OBTYPE.READ_TEMPERATURE) return result;
 
-            #region Parameters loacl references
+            #region Parameters local references
             string id = cmd.ID;
             string dId = cmd.DisplayID;
             // This local hides the field of the same name. The rows below use this freshly fetched
