@@ -174,7 +174,7 @@ namespace LORROTIX.Pcdmis.Dimensions
                     int _datumFceCount = 0;
                     if (_showOptions == 2)
                     {
-                        string? _featStr = cmd.GetTextEx(ENUM_FIELD_TYPES.DATUM_FOS_FEATNAME, TypeIndex: 1, Content: SEG);
+                        string? _featStr = cmd.GetTextEx(ENUM_FIELD_TYPES.DATUM_FOS_FEATNAME, TypeIndex: P1, Content: SEG);
                         string[] _featItems = _featStr.Split('\n');
                         foreach (string item in _featItems)
                         {
@@ -251,7 +251,7 @@ namespace LORROTIX.Pcdmis.Dimensions
                                     UniqId = _uid,
                                     OutputMode = _outputMode,
                                     AxisLetter = _axisLetter,
-                                    Type = Helpers.Helper.DimensionAxisType(_axisLetter),
+                                    Type = Helper.DimensionAxisType(_axisLetter),
                                     Symbol = "⌜",
                                     Feat1 = _feat1,
                                     Feat2 = string.Empty,
